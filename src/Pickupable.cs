@@ -13,6 +13,9 @@ public class Pickupable : MonoBehaviour {
     void Start() {
 		
     }
+    void Update() {
+        Pickup();
+    }
     void OnTriggerEnter(Collider other)
     {
         // Overlap with "Blep" gates picking up only.
