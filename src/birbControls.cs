@@ -173,7 +173,7 @@ public class birbControls : MonoBehaviour {
 		}
 	}
 
-	void OnCollisonEnter (Collision other) {
+	void OnCollisionEnter (Collision other) {
 		base.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 	}
 }
