@@ -10,7 +10,7 @@ public class birbControls1 : MonoBehaviour {
 
     public float stunTime = 3f;
     public float dashTime = 3f;
-    private float dashTimer = 3f;
+    private float dashTimer = 6f;
     private float borkTimer = 3f;
 
     public ParticleSystem particles;
