@@ -108,6 +108,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => PlayerLoop.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
@@ -329,8 +330,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves bodies that aren't kinematic by their velocity, then tells the scripts on both
-        /// objects of each pair of overlapping colliders of different bodies (a collider's body is
+        /// Moves bodies that aren't kinematic by their velocity, then tells the started scripts on
+        /// both objects of each pair of overlapping colliders of different bodies (a collider's body is
         /// the nearest Rigidbody at or above it; two without one never meet). Triggers get
         /// OnTrigger*, other pairs OnCollision*.
         /// </summary>
@@ -358,7 +359,7 @@ namespace UnityEngine
                 bool trigger = a.isTrigger || b.isTrigger;
                 foreach (var (self, other) in new[] { (a, b), (b, a) })
                 {
-                    foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+                    foreach (MonoBehaviour script in self.gameObject.components.OfType<MonoBehaviour>().Where(s => s.started).ToList())
                     {
                         Send(script, (trigger ? "OnTrigger" : "OnCollision") + phase, trigger ? (object)other : new Collision { gameObject = other.gameObject });
                     }
