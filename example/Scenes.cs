@@ -121,7 +121,6 @@ public static class Scenes
     static MonoBehaviour Dog(string name, float x, bool second, GameObject particles)
     {
         GameObject dog = Make(name, x, 0.5f, 0, null, "Doggo");
-        dog.transform.forward = new Vector3(-x, 0, 0);
         Box(dog, second);
         dog.AddComponent<Rigidbody>().isKinematic = true;
         dog.AddComponent<Animator>();
@@ -139,6 +138,7 @@ public static class Scenes
         controls.dashTimerText = Make(name + " dash timer", 0, 0, 0).AddComponent<Text>();
         controls.dashIcon = Make(name + " dash icon", 0, 0, 0);
         controls.borkColliderScript = bork;
+        dog.transform.forward = new Vector3(-x, 0, 0);
         return controls;
     }
 
