@@ -110,7 +110,7 @@ public class ParkTests
         Assert.True(agent.isStopped);
         Assert.Equal(false, bird.GetComponent<Animator>().values["Flying"]);
         Assert.Equal(1, Count("Bird plays flutter"));
-        bird.transform.position += Vector3.up * 5;
+        bird.transform.position += new Vector3(0, 5, 0);
         Program.Play("1");
         Assert.Equal(true, Get<Animator>("Bird model").values["Flying"]);
     }
