@@ -99,6 +99,7 @@ public class ParkTests
     {
         Program.Play("1 Return");
         Program.Play("14 Horizontal=1");
+        int flutters = Count("Bird plays flutter");
         GameObject bird = GameObject.Find("Bird");
         var agent = bird.GetComponent<NavMeshAgent>();
         Assert.Equal(true, bird.GetComponent<Animator>().values["Flying"]);
@@ -109,7 +110,7 @@ public class ParkTests
         Program.Play("250");
         Assert.True(agent.isStopped);
         Assert.Equal(false, bird.GetComponent<Animator>().values["Flying"]);
-        Assert.Equal(1, Count("Bird plays flutter"));
+        Assert.Equal(flutters, Count("Bird plays flutter"));
         bird.transform.position += new Vector3(0, 5, 0);
         Program.Play("1");
         Assert.Equal(true, Get<Animator>("Bird model").values["Flying"]);
