@@ -28,6 +28,10 @@ public class BorkCollider : MonoBehaviour
     /// later.
     /// </summary>
     [HideInInspector] public bool movement = true;
+    /// <summary>
+    /// T's release, seen in Update, held until the next physics step, whose trigger checks read it.
+    /// </summary>
+    bool grabReleased, grabReleasedThisStep;
 
     // Start is called before the first frame update
     void Start ()
@@ -44,6 +48,7 @@ public class BorkCollider : MonoBehaviour
             Debug.Log ("fire");
         }
 
+        grabReleased |= Input.GetKeyUp (KeyCode.T);
         borkTimerText.text = Mathf.Round (borkTimer) + "";
         //doggo2 scripts
         if (doggo2)
@@ -67,6 +72,12 @@ public class BorkCollider : MonoBehaviour
             }
         }
         borkCountDown ();
+    }
+
+    void FixedUpdate ()
+    {
+        grabReleasedThisStep = grabReleased;
+        grabReleased = false;
     }
 
     void borkCountDown ()
@@ -156,8 +167,8 @@ public class BorkCollider : MonoBehaviour
 
             if (other.gameObject.tag == "Grabbable")
             {
-                // GetKeyUp is true only in the frame T is released.
-                if (Input.GetKeyUp (KeyCode.T))
+                // True in the one physics step after T is released.
+                if (grabReleasedThisStep)
                 {
                     dogControls1.caught = true;
                     dogControls1.Caught ();

@@ -39,12 +39,19 @@ public class birbControls : MonoBehaviour {
 	float borkTimer = 3f;
 
 	bool dashing, cooldown;
+	// Presses seen in Update, kept until the next physics step reads them.
+	bool dashPressed, grabPressed;
 
 	void Awake () {
 		playerRigidbody = GetComponent<Rigidbody> ();
 		animator = GetComponent <Animator>();
 		dashTrail.SetActive (false);
 		dashTimerText.gameObject.SetActive (false);
+	}
+
+	void Update () {
+		dashPressed |= Input.GetKeyDown (KeyCode.LeftShift);
+		grabPressed |= Input.GetKeyDown (KeyCode.T);
 	}
 
 	void FixedUpdate () {
@@ -62,12 +69,13 @@ public class birbControls : MonoBehaviour {
 
 
 		dashTimerText.text = Mathf.Round(dashTimer) +"";
-		if (Input.GetKeyDown (KeyCode.LeftShift) && !dashing & !cooldown) {
+		if (dashPressed && !dashing & !cooldown) {
 			StartCoroutine (Dash ());
 		}
-		if (Input.GetKeyDown(KeyCode.T) && !dashing) {
+		if (grabPressed && !dashing) {
 		 animator.Play("Grab");
 		}
+		dashPressed = grabPressed = false;
 
 		dashCountDown ();
 	}

@@ -38,6 +38,8 @@ public class birbControls1 : MonoBehaviour {
 
     private bool dashing;
     private bool cooldown;
+    // Presses seen in Update, kept until the next physics step reads them.
+    private bool dashPressed, grabPressed;
 
     Vector3 lastPos;
 
@@ -51,6 +53,10 @@ public class birbControls1 : MonoBehaviour {
         animator = GetComponent<Animator>();
         dashTrail.SetActive(false);
         dashTimerText.gameObject.SetActive(false);
+    }
+    private void Update() {
+        dashPressed |= Input.GetKeyDown(KeyCode.JoystickButton10);
+        grabPressed |= Input.GetKeyDown(KeyCode.JoystickButton14);
     }
     private void FixedUpdate() {
         float h = Input.GetAxis("Horizontal1");
@@ -67,12 +73,13 @@ public class birbControls1 : MonoBehaviour {
 
         // A new dash can start only when no dash and no cooldown is running, so the speed boost
         // never stacks.
-        if (Input.GetKeyDown(KeyCode.JoystickButton10) && !dashing && !cooldown) {
+        if (dashPressed && !dashing && !cooldown) {
             StartCoroutine(Dash());
         }
-        if (Input.GetKeyDown(KeyCode.JoystickButton14) && !dashing) {
+        if (grabPressed && !dashing) {
             animator.Play("Grab");
         }
+        dashPressed = grabPressed = false;
         dashCountDown();
     }
 

@@ -39,7 +39,10 @@ public class BorkTests
     public void ADashBoostsForDashTimeThenCoolsDownSixSeconds()
     {
         var dog = a.GetComponent<birbControls>();
+        PlayerLoop.physicsSteps = 0;
         Program.Play("1 LeftShift");
+        PlayerLoop.physicsSteps = 1;
+        Program.Play("1");
         Assert.Equal(15, dog.moveSpeed);
         Assert.Equal(2, Get<Animator>("Doggo A").speed);
         Assert.True(GameObject.Find("Doggo A dash trail").activeSelf);
@@ -58,13 +61,18 @@ public class BorkTests
     public void NoDashStartsDuringADashOrItsCooldownWhichCountsFromSix()
     {
         var dog = b.GetComponent<birbControls1>();
+        PlayerLoop.physicsSteps = 0;
+        Program.Play("1 JoystickButton10");
+        PlayerLoop.physicsSteps = 1;
+        Program.Play("1");
+        Assert.Equal(15, dog.moveSpeed);
         Program.Play("1 JoystickButton10");
         Program.Play("1");
-        Program.Play("1 JoystickButton10");
         Assert.Equal(15, dog.moveSpeed);
-        Program.Play("150");
+        Program.Play("149");
         Assert.Equal("6", Get<Text>("Doggo B dash timer").text);
         Program.Play("1 JoystickButton10");
+        Program.Play("1");
         Assert.Equal(20, dog.moveSpeed);
     }
 
@@ -120,9 +128,13 @@ public class BorkTests
     public void ReleasingTNearDogBsScruffCatchesIt()
     {
         Program.Play("11 Horizontal=1");
+        PlayerLoop.physicsSteps = 0;
         Program.Play("1 T");
-        Assert.Equal("Grab", Get<Animator>("Doggo A").state);
         Program.Play("1");
+        PlayerLoop.physicsSteps = 2;
+        Program.Play("1");
+        Assert.Equal("Grab", Get<Animator>("Doggo A").state);
+        Assert.Equal(1, Count("caught"));
         Assert.True(b.GetComponent<birbControls1>().caught);
         Assert.Equal(true, Get<Animator>("Doggo B").values["Caught"]);
         Program.Play("10 Horizontal1=-1");

@@ -235,6 +235,8 @@ namespace UnityEngine
     {
         public static readonly List<GameObject> objects = new List<GameObject>();
         public static bool quit;
+        /// <summary>Physics steps in each frame: a frame rate above or below the 50 Hz physics rate gives 0 or 2.</summary>
+        public static int physicsSteps = 1;
         internal static int frame;
         internal static readonly List<(GameObject target, float due)> removals = new List<(GameObject, float)>();
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
@@ -251,6 +253,7 @@ namespace UnityEngine
             Input.axes.Clear();
             Input.last.Clear();
             frame = 0;
+            physicsSteps = 1;
             quit = false;
         }
 
@@ -278,8 +281,11 @@ namespace UnityEngine
                 script.started = true;
                 Send(script, "Start");
             }
-            Each(scripts, "FixedUpdate");
-            Step();
+            for (int step = 0; step < physicsSteps; step++)
+            {
+                Each(scripts, "FixedUpdate");
+                Step();
+            }
             Each(scripts, "Update");
             foreach (AI.NavMeshAgent agent in Live<AI.NavMeshAgent>().ToList())
             {
