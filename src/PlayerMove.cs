@@ -75,6 +75,8 @@ public class PlayerMove : MonoBehaviour
             animator.speed = 1.2f;
             dogSteps.volume = 0.9f;
             timerStarted = false;
+            // Drops a DashTrail still waiting from the last release, so it can't switch these trails off.
+            StopAllCoroutines();
             // renderers needs at least two entries, each with a TrailRenderer.
             renderers [0].GetComponent<TrailRenderer>().enabled = true;
             renderers [1].GetComponent<TrailRenderer>().enabled = true;

@@ -177,6 +177,8 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public void StartCoroutine(IEnumerator routine) => PlayerLoop.Resume(this, routine);
+
+        public void StopAllCoroutines() => PlayerLoop.routines.RemoveAll(r => r.owner == this);
     }
 
     public class WaitForSeconds
@@ -239,7 +241,7 @@ namespace UnityEngine
         public static int physicsSteps = 1;
         internal static int frame;
         internal static readonly List<(GameObject target, float due)> removals = new List<(GameObject, float)>();
-        static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+        internal static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         /// <summary>Empties the scene, time and input for a new scene.</summary>
