@@ -45,7 +45,7 @@ public class Pickupable : MonoBehaviour {
                     // objectDist ahead along the hand's local z.
                     gameObject.transform.parent = hand.transform;
                     gameObject.GetComponent<Rigidbody>().isKinematic = true;
-                    gameObject.GetComponent<Collider>().enabled = true;
+                    gameObject.GetComponent<Collider>().enabled = false;
                     Vector3 loc = new Vector3(0f, 0f, objectDist);
                     gameObject.transform.localPosition = loc;
                     holding = true;
