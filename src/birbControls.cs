@@ -69,7 +69,7 @@ public class birbControls : MonoBehaviour {
 
 
 		dashTimerText.text = Mathf.Round(dashTimer) +"";
-		if (dashPressed && !dashing & !cooldown) {
+		if (dashPressed && !dashing && !cooldown) {
 			StartCoroutine (Dash ());
 		}
 		if (grabPressed && !dashing) {
@@ -134,7 +134,7 @@ public class birbControls : MonoBehaviour {
 
 		// Adding the input direction turns the dog gradually toward it. Zero input normalises to
 		// zero and leaves the facing as it is.
-		base.transform.forward += Vector3.Normalize(new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical")));
+		transform.forward += Vector3.Normalize(new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical")));
 
         movement.Set(h, 0f, v);
 		movement = movement.normalized * moveSpeed * Time.deltaTime;
@@ -182,6 +182,6 @@ public class birbControls : MonoBehaviour {
 	}
 
 	void OnCollisionEnter (Collision other) {
-		base.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
+		gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 	}
 }
