@@ -60,13 +60,13 @@ public class birbControls1 : MonoBehaviour {
     }
     private void FixedUpdate() {
         float h = Input.GetAxis("Horizontal1");
-        float p = Input.GetAxis("Vertical1");
+        float v = Input.GetAxis("Vertical1");
 
         // Movement and walk animation stop while stunned or barking, while caught, or while the
         // bark collider's movement flag is false.
         if (!bork && borkColliderScript.movement && !caught) {
-            Move(h, p);
-            Animate(h, p);
+            Move(h, v);
+            Animate(h, v);
         }
         // Rounds to whole seconds, so 2.4 shows as 2 and 2.6 as 3.
         dashTimerText.text = Mathf.Round(dashTimer) + "";
@@ -130,7 +130,7 @@ public class birbControls1 : MonoBehaviour {
 
     private void dashCountDown() {
         // Stops at zero, so the shown count never goes below 0.
-        if ((cooldown) && dashTimer > 0) {
+        if (cooldown && dashTimer > 0) {
             dashTimer -= Time.deltaTime;
         }
     }
