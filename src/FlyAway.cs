@@ -49,7 +49,7 @@ public class FlyAway : MonoBehaviour
     }
     
 
-    int seconds = 0;
+    int steps = 0;
 
     private float distToGround;
     [HideInInspector] public bool flying;
@@ -86,15 +86,14 @@ public class FlyAway : MonoBehaviour
         }
         if (count)
         {
-            // Counts physics steps, not seconds.
-            seconds += 1;
+            steps += 1;
         }
         if (!count)
         {
-            seconds = 0;
+            steps = 0;
         }
         // randomLandNumber is 650 to 849 steps. At 50 steps per second that is about 13 to 17 s.
-        if (seconds > randomLandNumber)
+        if (steps > randomLandNumber)
         {
             animator.SetBool("Flying", false);
             count = false;
