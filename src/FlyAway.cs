@@ -142,13 +142,13 @@ public class FlyAway : MonoBehaviour
         float longestDist = 0;
         Vector3 goToPos = Vector3.zero;
 
-        foreach (GameObject f in navPoints)
+        foreach (GameObject navPoint in navPoints)
         {
-            float dist = Vector3.Distance(player.position, f.transform.position);
+            float dist = Vector3.Distance(player.position, navPoint.transform.position);
             if (dist > longestDist)
             {
                 longestDist = dist;
-                goToPos = f.transform.position;
+                goToPos = navPoint.transform.position;
 
             }
         }
