@@ -24,7 +24,7 @@ public class GameCamera : MonoBehaviour {
 		float distanceClamp = Mathf.InverseLerp(scaleRealDistanceMin, scaleRealDistanceMax, realDistance);
 		float distance = Mathf.Lerp(minDistance, maxDistance, distanceClamp);
 
-		Vector3 middlePoint = (followers.Select(p => p.transform.position).Aggregate((source, sum) => source + sum))/followers.Count;
+		Vector3 middlePoint = (followers.Select(p => p.transform.position).Aggregate((sum, position) => sum + position))/followers.Count;
 		// Backs off along the camera's own facing, so the followers' average stays centred in
 		// view.
 		Vector3 goalPos = middlePoint - transform.forward * distance;
