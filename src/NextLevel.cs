@@ -16,11 +16,11 @@ public class NextLevel : MonoBehaviour
     void Update()
     {
         // Fires once. Disabling this script stops later presses from retriggering the animation.
-        if (Input.GetKeyDown(KeyCode.Space) || (Input.GetKeyDown(KeyCode.Return) || Input.GetMouseButtonDown(0)))
+        if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return) || Input.GetMouseButtonDown(0))
         {
             UIAnim.SetTrigger("NextLevel");
             Doggo.GetComponent<PlayerMove>().enabled = true;
-            this.enabled = (false);
+            enabled = false;
         }
     }
 }
