@@ -46,8 +46,7 @@ public class Pickupable : MonoBehaviour {
                     gameObject.transform.parent = hand.transform;
                     gameObject.GetComponent<Rigidbody>().isKinematic = true;
                     gameObject.GetComponent<Collider>().enabled = false;
-                    Vector3 loc = new Vector3(0f, 0f, objectDist);
-                    gameObject.transform.localPosition = loc;
+                    gameObject.transform.localPosition = new Vector3(0f, 0f, objectDist);
                     holding = true;
                 }
             } 
