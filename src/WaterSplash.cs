@@ -29,7 +29,7 @@ public class WaterSplash : MonoBehaviour
     {
 
         // An entry splash plays only after the previous one has finished.
-        if ((other.gameObject.tag == "Doggo")&& (!water2.isPlaying)) 
+        if (other.gameObject.tag == "Doggo" && !water2.isPlaying)
         {
             
             water2.PlayOneShot(splash);
